@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface IDamageable<T> {
+	void Damage(T dmgDir);
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface IInteractable<T> {
+	void Interact(T player);
+}

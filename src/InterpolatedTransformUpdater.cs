@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class InterpolatedTransformUpdater : MonoBehaviour 
+{
+	private InterpolatedTransform m_interpolatedTransform;
+
+	void Awake() 
+	{
+		m_interpolatedTransform = GetComponent<InterpolatedTransform>();
+	}
+	
+	/// <summary>
+	/// Calls LateFixedUpdate once per physics step; needs an InterpolatedTransform on the same
+	/// object.
+	/// </summary>
+	void FixedUpdate() 
+	{
+		m_interpolatedTransform.LateFixedUpdate();
+	}
+}
