@@ -52,6 +52,10 @@ public class MegaCamera2D : MonoBehaviour
     void Setup()
     {
         instance = this;
+        t = transform;
+        cam = GetComponentInChildren<Camera>();
+        tCam = cam.transform;
+        clldr = GetComponent<BoxCollider2D>();
         if (startLimits)
         {
             startLimits.SetLimits(this);

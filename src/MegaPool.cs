@@ -9,13 +9,32 @@ public class MegaPool : MonoBehaviour
 	public PooledEffect[] effects;
 
 	/// <summary>
-	/// Copies the Inspector arrays into the statics, so the static lookups below need this Awake to
-	/// have run first.
+	/// Copies the Inspector arrays into the statics and fills them: count inactive instances a pool,
+	/// one instance an effect. The static lookups below need this Awake to have run first.
 	/// </summary>
 	public void Awake()
 	{
 		pooled = objects;
 		sEffects = effects;
+
+		for (int p = 0; p < pooled.Length; p++)
+		{
+			pooled[p].name = pooled[p].prefab.name;
+			pooled[p].objs = new GameObject[pooled[p].count];
+
+			for (int o = 0; o < pooled[p].count; o++)
+			{
+				pooled[p].objs[o] = Instantiate(pooled[p].prefab);
+				pooled[p].objs[o].SetActive(false);
+			}
+		}
+
+		for (int e = 0; e < sEffects.Length; e++)
+		{
+			sEffects[e].name = sEffects[e].prefab.name;
+			sEffects[e].obj = Instantiate(sEffects[e].prefab);
+			sEffects[e].effect = sEffects[e].obj.GetComponent<MegaEffect>();
+		}
 	}
 
 	/// <summary>

@@ -106,7 +106,7 @@ public class MegaValue : MonoBehaviour
             }
 			else
 			{
-				index = Mathf.Clamp(PlayerPrefs.GetInt(prefs), 0, items.Length);
+				index = Mathf.Clamp(PlayerPrefs.GetInt(prefs), 0, items.Length - 1);
 			}
 		}
 
@@ -139,22 +139,15 @@ public class MegaValue : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Width is a name length times the font size, e.g. "Off"/"On" at size 14 gives 3 × 14 = 42.
+	/// Width is the longest name's length times the font size, e.g. "Off"/"On" at size 14 gives 3 × 14 = 42.
 	/// </summary>
 	public void CalculateWidth()
 	{
 		int max = 0;
 
-		for (int i = 0; i < length - 1; i++)
+		for (int i = 0; i < length; i++)
 		{
-			if (items[i].name.Length > items[i + 1].name.Length)
-			{
-				max = items[i].name.Length;
-			}
-			else
-			{
-				max = items[i + 1].name.Length;
-			}
+			max = Mathf.Max(max, items[i].name.Length);
 		}
 
 		width = max * defTxt.fontSize;

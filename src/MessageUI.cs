@@ -19,6 +19,11 @@ public class MessageUI : MonoBehaviour
         cg = GetComponentInParent<CanvasGroup>();
     }
 
+    private void Start()
+    {
+        StartCoroutine(Intro());
+    }
+
     IEnumerator Intro()
     {
         yield return new WaitForSeconds(0.5f);
