@@ -199,9 +199,17 @@ namespace UnityEngine {
 					if (depth <= -Skin) continue;
 					touchNow[(a, b)] = n;
 					if (depth <= 0) continue;
-					float share = Dynamic(ra) && Dynamic(rb) ? 0.5f : 1;
-					if (Dynamic(ra)) Push(ra, n, depth * share);
-					if (Dynamic(rb)) Push(rb, -n, depth * share);
+					if (Dynamic(ra) && Dynamic(rb)) {
+						// Two bodies: halves of the way out, and the speed into each other shared by mass.
+						float closing = Vector3.Dot(ra.velocity - rb.velocity, n);
+						Vector3 impulse = n * (Mathf.Min(closing, 0) / (1 / ra.mass + 1 / rb.mass));
+						ra.velocity -= impulse / ra.mass;
+						rb.velocity += impulse / rb.mass;
+						ra.transform.position += n * depth / 2;
+						rb.transform.position -= n * depth / 2;
+					}
+					else if (Dynamic(ra)) Push(ra, n, depth);
+					else Push(rb, -n, depth);
 				}
 			foreach (var pair in touchNow) {
 				(Collider a, Collider b) = pair.Key;
