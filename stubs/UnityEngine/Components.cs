@@ -98,7 +98,6 @@ namespace UnityEngine {
 	}
 
 	public static class Debug {
-		public static void Log(object message) => Console.Error.WriteLine(message);
 		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}

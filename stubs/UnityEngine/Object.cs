@@ -203,7 +203,6 @@ namespace UnityEngine {
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 		public bool CompareTag(string t) => gameObject.CompareTag(t);
-		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
 
 		internal virtual void Wake() { }
 		internal virtual void Sleep() { }
@@ -228,8 +227,6 @@ namespace UnityEngine {
 				if (value) Wake(); else Sleep();
 			}
 		}
-
-		public bool isActiveAndEnabled => enabledValue && gameObject.activeInHierarchy;
 
 		internal override void Wake() {
 			if (!awoken) {
@@ -262,8 +259,6 @@ namespace UnityEngine {
 					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
 			return methods[(type, name)] = m;
 		}
-
-		internal bool Has(string method) => Find(GetType(), method) is not null;
 
 		/// <summary>Sends a message, with its argument when the method takes one.</summary>
 		internal override object Call(string method, object arg = null) {

@@ -16,8 +16,6 @@ namespace UnityEngine {
 		public Quaternion localRotation { get => localRot; set => localRot = value.Safe(); }
 		public Transform parent { get => parentValue; set => SetParent(value); }
 		public Transform root => parentValue is null ? this : parentValue.root;
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 
 		public Vector3 position {
 			get => parentValue is null ? localPosition : parentValue.TransformPoint(localPosition);
@@ -41,8 +39,6 @@ namespace UnityEngine {
 			Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
 			return new Vector3(v.x / s.x, v.y / s.y, v.z / s.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
 		public void SetParent(Transform p, bool worldPositionStays = true) {
 			Vector3 pos = position;
@@ -64,8 +60,6 @@ namespace UnityEngine {
 		}
 
 		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-
-		public void LookAt(Vector3 target) => rotation = Quaternion.LookRotation(target - position);
 
 		/// <summary>A child by name, or a path of names split by '/'.</summary>
 		public Transform Find(string path) {
