@@ -84,7 +84,7 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		internal static double timeValue, fixedTimeValue, unscaledTimeValue;
+		internal static double timeValue, fixedTimeValue;
 		internal static bool inFixedStep;
 		static float frameDelta;
 		public static float timeScale = 1, fixedDeltaTime = 0.02f;
@@ -93,17 +93,16 @@ namespace UnityEngine {
 		public static float deltaTime => inFixedStep ? fixedDeltaTime : frameDelta;
 		public static float time => (float)(inFixedStep ? fixedTimeValue : timeValue);
 		public static float fixedTime => (float)fixedTimeValue;
-		public static float unscaledTime => (float)unscaledTimeValue;
 
 		internal static void BeginFrame() {
 			frameCount++;
 			frameDelta = unscaledDeltaTime * timeScale;
 			timeValue += frameDelta;
-			unscaledTimeValue += unscaledDeltaTime;
 		}
 
 		internal static void Reset() {
-			timeValue = fixedTimeValue = unscaledTimeValue = 0;
+			timeValue = fixedTimeValue = 0;
+			inFixedStep = PlayerLoop.endOfFrame = false;
 			frameCount = 0;
 			frameDelta = 0;
 			timeScale = 1;

@@ -34,25 +34,23 @@ namespace UnityEngine {
 		}
 
 		public static T Instantiate<T>(T original) where T : Object {
+			Transform t = (original as GameObject ?? (original as Component).gameObject).transform;
+			return Instantiate(original, t.position, t.rotation);
+		}
+
+		/// <summary>A deep copy, placed before it comes alive; references inside point at the copies.</summary>
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
 			GameObject src = original as GameObject ?? (original as Component).gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = src.CloneTree(map);
 			copy.name = src.name + "(Clone)";
-			copy.transform.localPosition = src.transform.position;
-			copy.transform.localRotation = src.transform.rotation;
+			copy.transform.localPosition = position;
+			copy.transform.localRotation = rotation;
 			foreach (var pair in map.ToList())
 				if (pair.Key is Component c && c is not Transform)
 					Serialized.CopyFields(c, pair.Value, map);
 			copy.SetActive(src.activeSelf);
 			return (T)map[original];
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-			T copy = Instantiate(original);
-			Transform t = (copy as GameObject ?? (copy as Component).gameObject).transform;
-			t.position = position;
-			t.rotation = rotation;
-			return copy;
 		}
 	}
 
@@ -343,7 +341,7 @@ namespace UnityEngine {
 				foreach (object e in list) n.Add(Copy(e, map));
 				return n;
 			}
-			if (IsSerializableClass(t) || t.Assembly == typeof(Object).Assembly && t.IsClass) {
+			if (IsSerializableClass(t)) {
 				object n = RuntimeHelpers.GetUninitializedObject(t);
 				CopyFields(v, n, map);
 				return n;
