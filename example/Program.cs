@@ -23,7 +23,7 @@ static class Program {
 			if (words.Length == 0 || words[0].StartsWith("#")) continue;
 			for (int i = 1; i < words.Length; i++) {
 				string[] input = words[i].Split('=');
-				Input.Hold(input[0], input.Length > 1 ? float.Parse(input[1], CultureInfo.InvariantCulture) : 1);
+				Input.Hold(input[0].Replace('_', ' '), input.Length > 1 ? float.Parse(input[1], CultureInfo.InvariantCulture) : 1);
 			}
 			PlayerLoop.Frame(int.Parse(words[0]));
 			Input.ReleaseAll();
@@ -116,7 +116,7 @@ static class Program {
 		GameObject crab = Make("Headcrab", new Vector3(-8, 0.5f, 16)), sprite = Make("Sprite", parent: crab);
 		Add<SphereCollider>(crab, c => { c.isTrigger = true; c.radius = 2; });
 		Add<BoxCollider>(crab, b => b.size = Vector3.one * 0.5f);
-		Add<Rigidbody>(crab);
+		Add<Rigidbody>(crab, r => r.mass = 3);
 		Add<AudioSource>(crab);
 		Add<CameraFacingBillboard>(sprite);
 		Add<SpriteAnimator>(crab, a => {

@@ -33,7 +33,7 @@ public class SpriteAnimator : MonoBehaviour
                         if (animations[index].uninterrupted)
                         {
                             // Leaving the for loop restarts an uninterrupted clip at frame 0;
-                            // other clips carry on from frame i.
+                            // other clips long enough carry on from frame i.
                             break;
                         }
                     }
@@ -41,6 +41,9 @@ public class SpriteAnimator : MonoBehaviour
                     {
                         temp_index = index;
                     }
+                // A new clip too short for frame i starts at its frame 0 too.
+                if (i >= animations[temp_index].frames.Length)
+                    break;
                 // Fires each time that frame is shown, so once per loop of the clip.
                 if (temp_index == e.animIndex && i == e.frameIndex)
                     e.animEvent.Invoke();

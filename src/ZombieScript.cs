@@ -149,7 +149,7 @@ public class ZombieScript : GroundEnemy {
 					//Damage everything it touches
 					IDamageable<Vector3> d = c[i].GetComponent<IDamageable<Vector3>>();
 					if(d!= null) {
-						d.Damage(-dir.normalized * Random.Range(10f, 15f));
+						d.Damage(Vector3.ProjectOnPlane(t.position - c[i].transform.position, Vector3.up).normalized * Random.Range(10f, 15f));
 					}
 				}
 			}

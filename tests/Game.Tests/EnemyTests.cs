@@ -69,10 +69,7 @@ public class EnemyTests : World
 	{
 		Floor();
 		PlayerController3D p = Player(new Vector3(0, 1, 0));
-		ZombieScript a = Enemy<ZombieScript>(new Vector3(0, 0, 10), 1.5f, 3);
-		a.anim.e.animIndex = 1;
-		a.anim.e.frameIndex = 1;
-		a.anim.e.animEvent.AddListener(a.Attack);
+		ZombieScript a = Zombie(new Vector3(0, 0, 10));
 		ZombieScript b = Enemy<ZombieScript>(new Vector3(20, 0, 0), 1.5f, 3);
 		Rigidbody crate = Live(Body("Crate", new Vector3(17.5f, 0.5f, 0), tag: "Throwable"));
 		crate.mass = 3;
@@ -92,6 +89,15 @@ public class EnemyTests : World
 		rock.velocity = Vector3.left * 12;
 		Run(0.5f);
 		Assert.Equal(2, c.health);
+
+		// A zombie that swings before it has walked hits along the line back to itself, no kill.
+		PlayerLoop.Clear();
+		Floor();
+		p = Player(new Vector3(0, 1, 0));
+		Zombie(new Vector3(0, 0, 3)).SetTarget();
+		Run(0.1f);
+		Assert.InRange(p.health, 85, 90);
+		Assert.True(DamageUI.instance.cgs[0].alpha > DamageUI.instance.cgs[1].alpha);
 	}
 
 	[Fact]
@@ -153,6 +159,16 @@ public class EnemyTests : World
 		Add<AudioSource>(g);
 		Add<SpriteAnimator>(g, a => Clips(a, clips));
 		return Live(Add<T>(g, fill));
+	}
+
+	/// <summary>A zombie whose swing clip calls Attack, as its animation event does in a level.</summary>
+	static ZombieScript Zombie(Vector3 pos)
+	{
+		ZombieScript z = Enemy<ZombieScript>(pos, 1.5f, 3);
+		z.anim.e.animIndex = 1;
+		z.anim.e.frameIndex = 1;
+		z.anim.e.animEvent.AddListener(z.Attack);
+		return z;
 	}
 
 	static void Clips(SpriteAnimator a, int n)

@@ -191,11 +191,11 @@ public class WorldTests : World
 		GameObject hand = Make("Hand", Vector3.right * 5);
 		Transform bar = Add<CrowbarScript>(Make("Crowbar", Vector3.right, hand)).transform, gib = Add<Unparent>(Make("Gib", Vector3.up, hand)).transform;
 		Live(hand.transform);
-		Sprite[] s = Array.ConvertAll(new int[6], _ => new Sprite());
+		Sprite[] s = Array.ConvertAll(new int[8], _ => new Sprite());
 		int hits = 0;
 		SpriteAnimator anim = Live(Add<SpriteAnimator>(Add<SpriteRenderer>(Make("Anim")).gameObject, a => {
 			a.rend = a.GetComponent<SpriteRenderer>();
-			a.animations = new[] { new SpriteAnimation { frames = s[..3], delay = 0.1f }, new SpriteAnimation { frames = s[3..], delay = 0.1f, uninterrupted = true } };
+			a.animations = new[] { new SpriteAnimation { frames = s[..3], delay = 0.1f }, new SpriteAnimation { frames = s[3..6], delay = 0.1f, uninterrupted = true }, new SpriteAnimation { frames = s[6..], delay = 0.1f } };
 			a.e.animIndex = a.e.frameIndex = 1;
 			a.e.animEvent.AddListener(() => hits++);
 		}));
@@ -218,6 +218,11 @@ public class WorldTests : World
 		Near(Vector3.forward, dolly.transform.position);
 		Near(new Vector3(6, 0, 0), bar.position);
 		Near(new Vector3(5, 1, 0), gib.position);
+		anim.index = 2;
+		Run(0.05f);
+		Assert.Same(s[6], anim.rend.sprite);
+		Run(0.1f);
+		Assert.Same(s[7], anim.rend.sprite);
 	}
 
 	[Fact]
