@@ -3,6 +3,13 @@ using System.Collections;
 
 public class AutomaticDoorScript : MonoBehaviour, IDamageable<Vector3> {
 
+	Vector3 pos;
+
+	void Awake(){
+
+		pos = transform.position;
+	}
+
 	public void Damage (Vector3 dir){
 
 		StartCoroutine(Open());
@@ -10,7 +17,6 @@ public class AutomaticDoorScript : MonoBehaviour, IDamageable<Vector3> {
 
 	IEnumerator Open(){
 
-		Vector3 pos = transform.position;
 		Vector3 tPos = pos + Vector3.up * 3f;
 
 		while(transform.position != tPos){

@@ -24,6 +24,11 @@ public class DoorLockScript : MonoBehaviour, IDamageable<Vector3> {
 			leftDoor.localPosition = oPosA;
 			rightDoor.localPosition = oPosB;
 		}
+		else{
+
+			leftDoor.localPosition = cPosA;
+			rightDoor.localPosition = cPosB;
+		}
 	}
 
 	IEnumerator Opening(){

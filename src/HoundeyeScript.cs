@@ -108,7 +108,7 @@ public class HoundeyeScript : GroundEnemy
                 dir = Vector3.ProjectOnPlane(dir, Vector3.up);
                 rb.AddForce(dir * 1000);
 
-                rb.velocity = Vector3.ClampMagnitude(dir, runVel);
+                rb.velocity = Vector3.ClampMagnitude(rb.velocity, runVel);
             }
             else
             {

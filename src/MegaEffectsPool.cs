@@ -9,7 +9,7 @@ public class MegaEffectsPool : MonoBehaviour
     public static MegaEffectsPool instance;
     public PEffect[] pooled;
 
-    private void OnEnable()
+    private void Awake()
     {
         instance = this;
 

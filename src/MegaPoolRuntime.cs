@@ -7,10 +7,10 @@ public class MegaPoolRuntime : MonoBehaviour
 	public RuntimePooled[] pooled;
 
 	/// <summary>
-	/// Builds every pool on enable: count inactive instances each, with transform and rigidbody
+	/// Builds every pool once, on awake: count inactive instances each, with transform and rigidbody
 	/// cached at the same index as the object.
 	/// </summary>
-	void OnEnable()
+	void Awake()
 	{
 		instance = this;
 
@@ -37,7 +37,7 @@ public class MegaPoolRuntime : MonoBehaviour
 
 	public GameObject GetObject(string n, Vector3 pos, Quaternion rot = new Quaternion())
 	{
-		GameObject outO = new GameObject();
+		GameObject outO = null;
 
 		bool found = false;
 		for (int p = 0; p < pooled.Length; p++)

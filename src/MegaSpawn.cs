@@ -55,7 +55,9 @@ public class MegaSpawn : MonoBehaviour
 						spawnPos = (Vector2)mc.t.position + new Vector2(-mc.frustumWidth / 2, Random.Range(-mc.frustumHeight / 2, mc.frustumHeight / 2));
 						break;
 				}
-				cached.Add(MegaPool.Get(obj.megaPoolName, spawnPos, Quaternion.identity));
+				GameObject spawned = MegaPool.Get(obj.megaPoolName, spawnPos, Quaternion.identity);
+				if (spawned)
+					cached.Add(spawned);
 				yield return new WaitForSeconds(0.5f);
 			}
 

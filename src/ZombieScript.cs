@@ -37,7 +37,7 @@ public class ZombieScript : GroundEnemy {
 						}
 						dir = Vector3.ProjectOnPlane(dir, Vector3.up);
 						rb.AddForce(dir*100);
-						rb.velocity = Vector3.ClampMagnitude(dir, 4);
+						rb.velocity = Vector3.ClampMagnitude(rb.velocity, 4);
 					}
 					time = 0f;
 					//Actual attack
@@ -62,6 +62,7 @@ public class ZombieScript : GroundEnemy {
 			}
 			if(tTarget.gameObject.activeInHierarchy == false) {
 				tTarget = null;
+				throwTarget = null;
 			}
 		}
 		else {

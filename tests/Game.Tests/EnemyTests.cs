@@ -75,7 +75,7 @@ public class EnemyTests : World
 		crate.mass = 3;
 		a.SetTarget();
 		b.SetTarget();
-		Run(1.5f);
+		Run(1);
 		Assert.True(Vector3.Distance(crate.position, p.t.position) < 2.5f);
 		Assert.Equal(100, p.health);
 		Run(1.5f);
@@ -98,6 +98,21 @@ public class EnemyTests : World
 		Run(0.1f);
 		Assert.InRange(p.health, 85, 90);
 		Assert.True(DamageUI.instance.cgs[0].alpha > DamageUI.instance.cgs[1].alpha);
+
+		// Its target gone while it walks to its throwable, it throws nothing when they meet.
+		PlayerLoop.Clear();
+		Floor();
+		p = Player(new Vector3(0, 1, 0));
+		c = Enemy<ZombieScript>(new Vector3(20, 0, 0), 1.5f, 3);
+		rock = Live(Body("Rock", new Vector3(17.5f, 0.5f, 0), tag: "Throwable"));
+		c.SetTarget();
+		Run(0.1f);
+		Assert.Equal(rock.transform, c.throwTarget);
+		p.gameObject.SetActive(false);
+		Run(0.5f);
+		rock.transform.position = new Vector3(c.t.position.x - 0.9f, 0.5f, 0);
+		Run(0.2f);
+		Assert.True(rock.velocity.magnitude < 1);
 	}
 
 	[Fact]

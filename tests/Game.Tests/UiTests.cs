@@ -125,7 +125,7 @@ public class UiTests : World
 		GameObject bat = Prefab(Make("Bat"));
 		Live(Add<MegaPool>(Make("Pool"), p => p.objects = new[] { new PooledObject { prefab = bat, count = 2 } }));
 		Assert.Equal(2, MegaPool.pooled[0].objs.Count(o => !o.activeSelf));
-		MegaSpawn spawn = Live(Add<MegaSpawn>(Make("Spawn"), s => { s.spawnOnStart = true; s.objects = new[] { new SpawnObject { megaPoolName = "Bat", spawnPosType = 1, count = 2 } }; }));
+		MegaSpawn spawn = Live(Add<MegaSpawn>(Make("Spawn"), s => { s.spawnOnStart = true; s.objects = new[] { new SpawnObject { megaPoolName = "Bat", spawnPosType = 1, count = 3 } }; }));
 		Run(1.7f);
 		Assert.Equal(2, spawn.cached.Count);
 		Assert.All(spawn.cached, o => {
@@ -133,5 +133,11 @@ public class UiTests : World
 			Assert.Equal(30 + rig.frustumWidth / 2, o.transform.position.x, 2);
 			Assert.InRange(o.transform.position.y, 0, 2 * bottom);
 		});
+		// The third finds the pool in use and is not kept; the wave ends once both are gone.
+		Run(1);
+		foreach (GameObject o in MegaPool.pooled[0].objs)
+			o.SetActive(false);
+		Run(0.3f);
+		Assert.Empty(spawn.cached);
 	}
 }

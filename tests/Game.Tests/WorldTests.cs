@@ -74,14 +74,20 @@ public class WorldTests : World
 		DoorScript door = Live(Add<DoorScript>(d, s => { s.tDoorL = l; s.tDoorR = r; }));
 		SimpleDoorScript simple = Live(Add<SimpleDoorScript>(Add<AudioSource>(Make("Simple")).gameObject, s => s.offset = Vector3.up * 3));
 		DoorLockScript lk = Live(Add<DoorLockScript>(k, s => { s.leftDoor = la; s.rightDoor = lb; s.open = true; }));
+		GameObject k2 = Make("Shut");
+		Transform sa = Make("A", default, k2).transform;
+		DoorLockScript shut = Live(Add<DoorLockScript>(k2, s => { s.leftDoor = sa; s.rightDoor = Make("B", default, k2).transform; }));
 		AutomaticDoorScript auto = Live(Add<AutomaticDoorScript>(Make("Auto")));
 		Run(0.1f);
+		Near(Vector3.forward, sa.localPosition);
 
 		door.Open();
 		simple.Open();
 		lk.Damage(Vector3.forward);
+		shut.Damage(Vector3.forward);
 		auto.Damage(Vector3.forward);
 		Run(1.6f);
+		Near(Vector3.zero, sa.localPosition);
 		Near(new Vector3(0.5f, 0, 0), l.localPosition);
 		Near(new Vector3(-0.5f, 0, 0), r.localPosition);
 		Near(Vector3.up * 3, simple.transform.position);
@@ -91,6 +97,7 @@ public class WorldTests : World
 		door.Close();
 		simple.Close();
 		lk.Damage(Vector3.forward);
+		auto.Damage(Vector3.forward);
 		Run(5.5f);
 		Near(Vector3.left, l.localPosition);
 		Near(Vector3.zero, simple.transform.position);
@@ -178,6 +185,8 @@ public class WorldTests : World
 		MegaPoolRuntime pool = Pool(Make("Gib"), 3);
 		foreach (int i in new[] { 2, 1, 0, 1, 2, 0 })
 			Assert.Same(pool.pooled[0].objs[i], pool.GetObject("Gib", Vector3.up));
+		// It makes no object of its own: an unknown name gives none.
+		Assert.Null(pool.GetObject("None", Vector3.up));
 	}
 
 	[Fact]
