@@ -6,7 +6,7 @@ public class HoundeyeScript : GroundEnemy
 {
     public Vector3 dir;
     float aTimer;
-    bool atacking;
+    bool attacking;
 
     public AudioSource a;
     public AudioClip[] attacks;
@@ -17,31 +17,31 @@ public class HoundeyeScript : GroundEnemy
     public override void Awake()
     {
         base.Awake();
-        StartCoroutine(HoudeyeAI());
+        StartCoroutine(HoundeyeAI());
     }
 
     /// <summary>
     /// Per-frame loop that only acts while a target is set and the hound is grounded. It runs while
     /// farther than 7 units, attacks when in range with the cooldown spent, and otherwise idles.
     /// </summary>
-    IEnumerator HoudeyeAI()
+    IEnumerator HoundeyeAI()
     {
         while(true)
         {
             if (tTarget && grounded)
             {
                 // RUN
-                if (!atacking && aTimer <= 0 && Vector3.Distance(tTarget.position, t.position) > 7)
+                if (!attacking && aTimer <= 0 && Vector3.Distance(tTarget.position, t.position) > 7)
                 {
                     anim.index = 1;
                 }
                 // ATTACK
-                else if(aTimer <= 0 && !atacking)
+                else if(aTimer <= 0 && !attacking)
                 {
                     StartCoroutine(Attack());
                 }
                 // IDLE
-                else if(!atacking)
+                else if(!attacking)
                 {
                     // The cooldown drains only in this idle branch. After an attack the hound
                     // therefore idles about a second before it can run or attack again.
@@ -55,7 +55,7 @@ public class HoundeyeScript : GroundEnemy
 
     IEnumerator Attack()
     {
-        atacking = true;
+        attacking = true;
         aTimer = 1;
         anim.index = 2;
 
@@ -95,7 +95,7 @@ public class HoundeyeScript : GroundEnemy
             a.Stop();
         a.Play();
 
-        atacking = false;
+        attacking = false;
     }
 
     private void FixedUpdate()
