@@ -20,7 +20,7 @@ public class BatteryJointScript : MonoBehaviour {
 		c.attachedRigidbody.isKinematic = true;
 		c.attachedRigidbody.velocity = Vector3.zero;
 
-		Transform clem = transform.Find("Clems").transform;
+		Transform clem = transform.Find("Clems");
 		c.transform.rotation = clem.rotation;
 		c.transform.position = clem.position;
 		clem.GetComponentInChildren<ParticleSystem>().Play();

@@ -27,7 +27,7 @@ public class CrateScript : MonoBehaviour, IDamageable<Vector3> {
 
 				if(loot != null){
 
-					GameObject g = Instantiate(loot, transform.position, transform.rotation) as GameObject;
+					GameObject g = Instantiate(loot, transform.position, transform.rotation);
 					g.GetComponent<Rigidbody>().AddForce(Vector3.up * 5f, ForceMode.Impulse);
 				}
 

@@ -176,7 +176,6 @@ public class MegaCamera2D : MonoBehaviour
             //Keep target pos inside limits
             targetPos.x = Mathf.Clamp(targetPos.x, limits.x, limits.y);
             targetPos.y = Mathf.Clamp(targetPos.y, limits.z, limits.w);
-            targetPos.z = targetPos.z;
             //Check if the camera position is at a limit
             fitLimits = limitsBounds.Contains((Vector2)t.localPosition);
         }

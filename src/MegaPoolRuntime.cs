@@ -24,7 +24,7 @@ public class MegaPoolRuntime : MonoBehaviour
 
 			for (int i = 0; i < pd.count; i++)
 			{
-				GameObject o = (GameObject)Instantiate(pd.prefab);
+				GameObject o = Instantiate(pd.prefab);
 				pd.objs[i] = o;
 				pd.ts[i] = o.transform;
 				pd.rbs[i] = o.GetComponent<Rigidbody>();

@@ -228,7 +228,7 @@ public class MegaValue : MonoBehaviour
 		{
 			if (prefs == "fullScreen")
 			{
-				Screen.fullScreen = (index > 0) ? true : false;
+				Screen.fullScreen = index > 0;
 			}
 			else if (prefs == "vSyncCount")
 			{
