@@ -26,11 +26,6 @@ public class UiTests : World
 		return Live(Add<MegaCamera2D>(g, m => { m.targetPosOffset = new Vector3(0, 0, -10); m.startLimits = limits; }));
 	}
 
-	static void Near(Vector3 a, Vector3 b)
-	{
-		Assert.True(Vector3.Distance(a, b) < 0.01f, a + " != " + b);
-	}
-
 	[Fact]
 	public void ValuesShowStepAndApplyTheirSettings()
 	{
@@ -103,8 +98,8 @@ public class UiTests : World
 		float bottom = 11.547f / 2;
 
 		Run(3);
-		Near(new Vector3(30, bottom, -10), rig.t.position);
-		Near(new Vector2(21.526f, 12.547f), rig.clldr.size);
+		Near(new Vector3(30, bottom, -10), rig.t.position, 0.01f);
+		Near(new Vector2(21.526f, 12.547f), rig.clldr.size, 0.01f);
 
 		limits.mode = 1;
 		limits.scrollDir = new Vector2(2, 0);
@@ -115,7 +110,7 @@ public class UiTests : World
 		rig.FixedPosMode();
 		target.position = new Vector3(60, 0, 0);
 		Run(3);
-		Near(new Vector3(30, bottom, -10), rig.t.position);
+		Near(new Vector3(30, bottom, -10), rig.t.position, 0.01f);
 		rig.shakeMgt = 5;
 		PlayerLoop.Frame();
 		Assert.NotEqual(Quaternion.identity, rig.tCam.localRotation);

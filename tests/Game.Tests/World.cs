@@ -44,6 +44,11 @@ public abstract class World
 		PlayerLoop.Frame(Mathf.RoundToInt(seconds * 60));
 	}
 
+	public static void Near(Vector3 expected, Vector3 actual, float within = 1e-3f)
+	{
+		Assert.True((expected - actual).magnitude < within, expected + " != " + actual);
+	}
+
 	public static void Press(string input, int frames = 1, float value = 1)
 	{
 		Input.Hold(input, value);

@@ -14,8 +14,6 @@ public class WorldTests : World
 		void FixedUpdate() { a = b; b = transform.position; }
 	}
 
-	static void Near(Vector3 e, Vector3 a) => Assert.True((e - a).magnitude < 1e-3f, e + " != " + a);
-
 	static CrateScript Crate(float x, float z, bool explosive = false, GameObject loot = null) =>
 		Live(Add<CrateScript>(Add<BoxCollider>(Make("Crate", new Vector3(x, 0, z))).gameObject, c => { c.deadName = "Breaked"; c.explosive = explosive; c.loot = loot; }));
 
